@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -97,17 +98,19 @@ namespace Lect7_Mvc.Tests
         }
 
         [Fact]
-        public async Task CreateOffersNextIdAndAddsCourseLast()
+        public async Task CreateOffersUnusedIdAfterDeleteAndAddsCourseLast()
         {
-            int next = cl.size() + 1;
+            await client.GetAsync("/Course/Delete/1");
+            int next = cl.Max(c => c.Id) + 1;
+            int position = cl.size() + 1;
             Assert.Contains($"name=\"Id\" value=\"{next}\"", await client.GetStringAsync("/Course/Create"));
 
             HttpResponseMessage res = await Post("/Course/Create", new Dictionary<string, string>
                 { ["Id"] = next.ToString(), ["Number"] = "CSE784", ["Name"] = "Capstone", ["Instructor"] = "Hartwell" });
             Assert.Equal("/", res.RequestMessage.RequestUri.AbsolutePath);
-            Assert.Equal(next, cl.size());
-            await AssertRow(next, new Course { Number = "CSE784", Name = "Capstone", Instructor = "Hartwell" });
-            Assert.Equal(next, cl[next - 1].Id);
+            Assert.Equal(position, cl.size());
+            await AssertRow(position, new Course { Number = "CSE784", Name = "Capstone", Instructor = "Hartwell" });
+            Assert.Equal(next, cl[position - 1].Id);
         }
 
         [Fact]
@@ -125,6 +128,10 @@ namespace Lect7_Mvc.Tests
             await client.GetAsync("/Course/Delete/99");
             Assert.Equal(count - 1, cl.size());
             Assert.Same(second, cl[0]);
+
+            await Post("/Course/Edit/1", new Dictionary<string, string>
+                { ["Number"] = "CSE681", ["Name"] = "Software Modeling", ["Instructor"] = "Fawcett" });
+            Assert.Equal(second.Id, cl[0].Id);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.AspNetCore.Mvc;
 using MvcSkeleton.Models;
 
@@ -33,6 +34,7 @@ namespace MvcSkeleton.Controllers
         public IActionResult Edit(int id, Course crs)
         {
             CourseList cl = CourseList.getInstance();
+            crs.Id = cl[id - 1].Id;
             cl[id - 1] = crs;
             return RedirectToAction("Index");
         }
@@ -42,7 +44,7 @@ namespace MvcSkeleton.Controllers
         {
             CourseList cl = CourseList.getInstance();
             Course crs = new Course();
-            crs.Id = cl.size() + 1;
+            crs.Id = cl.Select(c => c.Id).DefaultIfEmpty(0).Max() + 1;
             return View("Create", crs);
         }
 
