@@ -34,11 +34,11 @@ namespace MvcSkeleton.Models
             this.Courses.Add(crs);
         }
 
-        public bool delete (int id)
+        public bool delete (int index)
         {
-            if (0 <= id && id < this.size())
+            if (0 <= index && index < this.size())
             {
-                this.Courses.RemoveAt(id);
+                this.Courses.RemoveAt(index);
                 return true;
             }
             return false;
